@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Weapon_Dictionary
+{
+    public Dictionary<string, WeaponStats> Weapons = new Dictionary<string, WeaponStats>();
+
+    public Weapon_Dictionary(string fileString)
+    {
+        string[] rows = fileString.Split('\n');
+        UnityEngine.Debug.Log(rows[2]);
+        UnityEngine.Debug.Log(rows.Length);
+        for (int i = 1; i < rows.Length - 1; i++)
+        {
+            string[] splitted = rows[i].Split(',');
+            // "Grimoire" rows are never loaded.
+            if (splitted[0].Length > 0 && !(splitted[0] == "Grimoire"))
+            {
+                Weapons.Add(splitted[0], new WeaponStats(splitted));
+            }
+        }
+    }
+
+    public class WeaponStats
+    {
+        public string Name;
+        public string weapon_type;
+        public float crit_chance;
+        public float crit_power;
+        public float attack_speed;
+        public float multishot;
+        public float magazine;
+        public float reload;
+        public float status;
+        public Dictionary<string, float> damage = new Dictionary<string, float>();
+        public string attack_type;
+
+        public float combo;
+        public float status_duration;
+        public float status_damage;
+        public float bane;
+        public float punch_through;
+        public float damage_boost;
+
+        public float status_stack_damage;
+        public WeaponStats(string[] row)
+        {
+            void AddDamageIfNotZero(string key, float value)
+            {
+                // Zero damage types are left out, so a damage key exists only when its value is
+                // non-zero.
+                if (value != 0)
+                    damage.Add(key, value);
+            }
+            Name = row[0];
+            weapon_type = row[1];
+            // "25%" becomes 0.25. status is parsed the same way.
+            crit_chance = float.Parse(row[2].TrimEnd('%')) / 100;
+            crit_power = float.Parse(row[3]);
+            attack_speed = float.Parse(row[4]);
+            multishot = float.Parse(row[5]);
+            magazine = float.Parse(row[6]);
+            reload = float.Parse(row[7]);
+            status = float.Parse(row[8].TrimEnd('%')) / 100;
+            damage = new Dictionary<string, float>();
+            AddDamageIfNotZero("Impact", float.Parse(row[9]));
+            AddDamageIfNotZero("Puncture", float.Parse(row[10]));
+            AddDamageIfNotZero("Slash", float.Parse(row[11]));
+            AddDamageIfNotZero("Heat", float.Parse(row[12]));
+            AddDamageIfNotZero("Cold", float.Parse(row[13]));
+            AddDamageIfNotZero("Electric", float.Parse(row[14]));
+            AddDamageIfNotZero("Toxin", float.Parse(row[15]));
+            AddDamageIfNotZero("Gas", float.Parse(row[16]));
+            AddDamageIfNotZero("Viral", float.Parse(row[17]));
+            AddDamageIfNotZero("Corrosive", float.Parse(row[18]));
+            AddDamageIfNotZero("Blast", float.Parse(row[19]));
+            AddDamageIfNotZero("Magnetic", float.Parse(row[20]));
+            AddDamageIfNotZero("Radiation", float.Parse(row[21]));
+            AddDamageIfNotZero("TrueDamage", float.Parse(row[22]));
+            AddDamageIfNotZero("VoidDamage", float.Parse(row[23]));
+            // Removes a trailing \r left by CRLF line endings, since rows are split only on \n.
+            attack_type = row[24].TrimEnd('\r', '\n');
+        }
+
+        public WeaponStats() { }
+    }
+
+}
