@@ -49,6 +49,19 @@ public class Cascadia_Empowered_Calc : MonoBehaviour
     HashSet<string> high_recoil_pistols;
 
     public List<Foe_Temps> Foe_List;
+
+    void Start()
+    {
+        the_weapon_list = new Weapon_Dictionary(Resources.Load<TextAsset>("weapon_data").text);
+        Foe_List = Foe_Temps.Foe_List(Resources.Load<TextAsset>("foes").text);
+        foe_selection.ClearOptions();
+        foe_selection.AddOptions(Foe_List.Select(f => f.name).ToList());
+        foe_selection2.ClearOptions();
+        foe_selection2.options.Add(new TMP_Dropdown.OptionData("None"));
+        foe_selection2.AddOptions(Foe_List.Select(f => f.name).ToList());
+        high_recoil_pistols = new HashSet<string> { "Sheev" };
+        Mod_Set_Swap();
+    }
     
     /// <summary>
     /// Rebuilds the result panel with one text box per mod, stacked 100 units apart from y 930

@@ -72,7 +72,7 @@ public class Grab_Weapons : MonoBehaviour
     /// The endpoint returns a bare JSON array of weapons, which is why the response is wrapped
     /// before parsing.
     /// </summary>
-    private string url = "https://api.warframestat.us/weapons";
+    public string url = "https://api.warframestat.us/weapons";
 
     /// <summary>
     /// This is public so that a UI button can call it; the request then runs as a coroutine so the

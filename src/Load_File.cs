@@ -5,4 +5,8 @@ using UnityEngine;
 /// </summary>
 public class Load_File : MonoBehaviour
 {
+    public static Mod_Dictionary Load_Mods(string file_name, string mod_type)
+    {
+        return new Mod_Dictionary(Resources.Load<TextAsset>(file_name).text, mod_type);
+    }
 }
