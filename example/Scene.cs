@@ -139,7 +139,7 @@ public class Scene
                     return name == "type" ? Show_Dropdown(name) + Show_Dropdown("preset1") : Show_Dropdown(name);
                 case "toggle" when toggles.ContainsKey(name):
                     toggles[name].isOn = value == "on";
-                    return $"{name}: {(toggles[name].isOn ? "on" : "off")}\n";
+                    return Show_Toggle(name);
                 case "click" when buttons.ContainsKey(name):
                     if (buttons[name].button.transform.parent == null)
                     {
@@ -191,6 +191,11 @@ public class Scene
         return $"{name}: {chosen} [{string.Join(" | ", dropdown.options.Select(option => option.text))}]\n";
     }
 
+    string Show_Toggle(string name)
+    {
+        return $"{name}: {(toggles[name].isOn ? "on" : "off")}\n";
+    }
+
     public string Show_Result()
     {
         string result = string.Join("\n", calc.Top_Values.Select(text => text.text.TrimEnd('\n'))) + "\n";
@@ -205,7 +210,7 @@ public class Scene
     public string Show()
     {
         return string.Concat(fields.Keys.Select(Show_Field)) + string.Concat(dropdowns.Keys.Select(Show_Dropdown))
-            + string.Concat(toggles.Keys.Select(key => $"{key}: {(toggles[key].isOn ? "on" : "off")}\n"))
+            + string.Concat(toggles.Keys.Select(Show_Toggle))
             + Show_Buttons() + Show_Result();
     }
 

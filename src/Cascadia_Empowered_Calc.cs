@@ -54,11 +54,12 @@ public class Cascadia_Empowered_Calc : MonoBehaviour
     {
         the_weapon_list = new Weapon_Dictionary(Resources.Load<TextAsset>("weapon_data").text);
         Foe_List = Foe_Temps.Foe_List(Resources.Load<TextAsset>("foes").text);
+        List<string> foe_names = Foe_List.Select(f => f.name).ToList();
         foe_selection.ClearOptions();
-        foe_selection.AddOptions(Foe_List.Select(f => f.name).ToList());
+        foe_selection.AddOptions(foe_names);
         foe_selection2.ClearOptions();
         foe_selection2.options.Add(new TMP_Dropdown.OptionData("None"));
-        foe_selection2.AddOptions(Foe_List.Select(f => f.name).ToList());
+        foe_selection2.AddOptions(foe_names);
         high_recoil_pistols = new HashSet<string> { "Sheev" };
         Mod_Set_Swap();
     }
