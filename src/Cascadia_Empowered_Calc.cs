@@ -130,6 +130,11 @@ public class Cascadia_Empowered_Calc : MonoBehaviour
                 // the first index stops at 8.
                 for (int i = start; i < keyList.Count - depth_to_go + 1; i++)
                 {
+                    // A pre-set mod is already in the list, so it is not added a second time.
+                    if (currentCombination.Contains(i))
+                    {
+                        continue;
+                    }
                     currentCombination.Add(i);
                     RecursiveCombination(depth_to_go - 1, i + 1, currentCombination);
                     // Undoes the Add so the shared list, which starts as pre_set_list, is back to

@@ -92,7 +92,7 @@ public class DPS_Calculations : MonoBehaviour
         if (elements_to_combine.Length > 1){
             // This is a rough time-to-kill used only to rank element pairings. Shields count four
             // times over through the division by 0.25.
-            float estimated_kill_time = (foe.health / Armour_Effect_calc(foe.armour, external_armour_strip) + foe.shields / 0.25f) / total_damage * Crit_Boost(0f);
+            float estimated_kill_time = (foe.health / Armour_Effect_calc(foe.armour, external_armour_strip) + foe.shields / 0.25f) / total_damage / Crit_Boost(0f);
             float best_combo_damage = 0f;
             Dictionary<string, float> best_elemental_damage_details = elemental_damage_details;
             for (int i = 0; i < elements_to_combine.Length; i++){
@@ -168,6 +168,10 @@ public class DPS_Calculations : MonoBehaviour
                 }
             }
             elemental_damage_details = best_elemental_damage_details;
+            // Heat that went into a combo is no longer there to strip armour.
+            if (!elemental_damage_details.ContainsKey("Heat")){
+                Percent_Heat = 0;
+            }
         }
         
 
@@ -233,6 +237,7 @@ public class DPS_Calculations : MonoBehaviour
                 // The overshoot is negative, so this pulls the time back to the fractional moment
                 // of death. For example, −50 HP at 100 DPS gives 0.5 s less.
                 second += health_and_shields/time_based_damage;  // remember remaining haelth is negative to indicate the number of seconds you can add
+                health_and_shields = 0;
             }
             
             

@@ -64,8 +64,12 @@ public class Foe_Temps
 
         foreach (var key in unit3.damage_taken_modifiers.Keys.ToList())
         {
-            // Modifiers are summed and then halved, so a type listed on only one foe ends up at
-            // half its value.
+            // Modifiers are summed and then halved. A type listed on only one foe is averaged with
+            // the other foe's neutral 1.
+            if (!unit1.damage_taken_modifiers.ContainsKey(key) || !unit2.damage_taken_modifiers.ContainsKey(key))
+            {
+                unit3.damage_taken_modifiers[key] += 1;
+            }
             unit3.damage_taken_modifiers[key] = unit3.damage_taken_modifiers[key] / 2;
         }
 

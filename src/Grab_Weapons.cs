@@ -85,7 +85,7 @@ public class Grab_Weapons : MonoBehaviour
     IEnumerator Call_Weapon_API()
     {
         Debug.Log("Started");
-        UnityWebRequest www = UnityWebRequest.Get(url);
+        using UnityWebRequest www = UnityWebRequest.Get(url);
         yield return www.SendWebRequest();
         Debug.Log("finished");
         // On failure nothing is written, so the existing CSV file stays as it was.
@@ -179,12 +179,12 @@ public class Grab_Weapons : MonoBehaviour
                         // dropped unless it was merged above.
                         if (attack.name == "Normal Attack" || attack.name == "Charged Shot" || attack.name == "Unzoomed" || attack.name == "Beam"){
 
-                            writer.WriteLine($"{weapon.name},{weapon.type},{weapon.criticalChance},{weapon.criticalMultiplier},{weapon.fireRate},{weapon.multishot},{weapon.magazineSize},{weapon.reloadTime},{attack.status_chance},{attack.damage.impact},{attack.damage.puncture},{attack.damage.slash},{attack.damage.heat},{attack.damage.cold},{attack.damage.electric},{attack.damage.toxin},{attack.damage.gas},{attack.damage.viral},{attack.damage.corrosive},{attack.damage.blast},{attack.damage.magnetic},{attack.damage.radiation},{attack.damage.trueDamage},{attack.damage.voidDamage},{weapon.trigger}");
+                            writer.WriteLine(FormattableString.Invariant($"{weapon.name},{weapon.type},{weapon.criticalChance},{weapon.criticalMultiplier},{weapon.fireRate},{weapon.multishot},{weapon.magazineSize},{weapon.reloadTime},{attack.status_chance},{attack.damage.impact},{attack.damage.puncture},{attack.damage.slash},{attack.damage.heat},{attack.damage.cold},{attack.damage.electric},{attack.damage.toxin},{attack.damage.gas},{attack.damage.viral},{attack.damage.corrosive},{attack.damage.blast},{attack.damage.magnetic},{attack.damage.radiation},{attack.damage.trueDamage},{attack.damage.voidDamage},{weapon.trigger}"));
                         
                         }
                         else if (combo_attack.name == "Combined Attack"){
                             // Write data for combined attacks
-                            writer.WriteLine($"{weapon.name},{weapon.type},{weapon.criticalChance},{weapon.criticalMultiplier},{weapon.fireRate},{weapon.multishot},{weapon.magazineSize},{weapon.reloadTime},{combo_attack.status_chance},{combo_attack.damage.impact},{combo_attack.damage.puncture},{combo_attack.damage.slash},{combo_attack.damage.heat},{combo_attack.damage.cold},{combo_attack.damage.electric},{combo_attack.damage.toxin},{combo_attack.damage.gas},{combo_attack.damage.viral},{combo_attack.damage.corrosive},{combo_attack.damage.blast},{combo_attack.damage.magnetic},{combo_attack.damage.radiation},{combo_attack.damage.trueDamage},{combo_attack.damage.voidDamage},{weapon.trigger}");
+                            writer.WriteLine(FormattableString.Invariant($"{weapon.name},{weapon.type},{weapon.criticalChance},{weapon.criticalMultiplier},{weapon.fireRate},{weapon.multishot},{weapon.magazineSize},{weapon.reloadTime},{combo_attack.status_chance},{combo_attack.damage.impact},{combo_attack.damage.puncture},{combo_attack.damage.slash},{combo_attack.damage.heat},{combo_attack.damage.cold},{combo_attack.damage.electric},{combo_attack.damage.toxin},{combo_attack.damage.gas},{combo_attack.damage.viral},{combo_attack.damage.corrosive},{combo_attack.damage.blast},{combo_attack.damage.magnetic},{combo_attack.damage.radiation},{combo_attack.damage.trueDamage},{combo_attack.damage.voidDamage},{weapon.trigger}"));
                         }
                     }
                     // For all melee weapons, that aren't throwing
@@ -193,12 +193,12 @@ public class Grab_Weapons : MonoBehaviour
                         // every non-throwing melee row reads "Secondary" there.
                         if (attack.name == "Normal Attack" || attack.name == "Charged Shot" || attack.name == "Unzoomed" || attack.name == "Beam"){
 
-                            writer.WriteLine($"{weapon.name},{weapon.category},{weapon.criticalChance},{weapon.criticalMultiplier},{weapon.fireRate},{weapon.multishot},{weapon.magazineSize},{weapon.reloadTime},{attack.status_chance},{attack.damage.impact},{attack.damage.puncture},{attack.damage.slash},{attack.damage.heat},{attack.damage.cold},{attack.damage.electric},{attack.damage.toxin},{attack.damage.gas},{attack.damage.viral},{attack.damage.corrosive},{attack.damage.blast},{attack.damage.magnetic},{attack.damage.radiation},{attack.damage.trueDamage},{attack.damage.voidDamage},{weapon.trigger}");
+                            writer.WriteLine(FormattableString.Invariant($"{weapon.name},{weapon.category},{weapon.criticalChance},{weapon.criticalMultiplier},{weapon.fireRate},{weapon.multishot},{weapon.magazineSize},{weapon.reloadTime},{attack.status_chance},{attack.damage.impact},{attack.damage.puncture},{attack.damage.slash},{attack.damage.heat},{attack.damage.cold},{attack.damage.electric},{attack.damage.toxin},{attack.damage.gas},{attack.damage.viral},{attack.damage.corrosive},{attack.damage.blast},{attack.damage.magnetic},{attack.damage.radiation},{attack.damage.trueDamage},{attack.damage.voidDamage},{weapon.trigger}"));
                         
                         }
                         else if (combo_attack.name == "Combined Attack"){
                             // Write data for combined attacks
-                            writer.WriteLine($"{weapon.name},{weapon.category},{weapon.criticalChance},{weapon.criticalMultiplier},{weapon.fireRate},{weapon.multishot},{weapon.magazineSize},{weapon.reloadTime},{combo_attack.status_chance},{combo_attack.damage.impact},{combo_attack.damage.puncture},{combo_attack.damage.slash},{combo_attack.damage.heat},{combo_attack.damage.cold},{combo_attack.damage.electric},{combo_attack.damage.toxin},{combo_attack.damage.gas},{combo_attack.damage.viral},{combo_attack.damage.corrosive},{combo_attack.damage.blast},{combo_attack.damage.magnetic},{combo_attack.damage.radiation},{combo_attack.damage.trueDamage},{combo_attack.damage.voidDamage},{weapon.trigger}");
+                            writer.WriteLine(FormattableString.Invariant($"{weapon.name},{weapon.category},{weapon.criticalChance},{weapon.criticalMultiplier},{weapon.fireRate},{weapon.multishot},{weapon.magazineSize},{weapon.reloadTime},{combo_attack.status_chance},{combo_attack.damage.impact},{combo_attack.damage.puncture},{combo_attack.damage.slash},{combo_attack.damage.heat},{combo_attack.damage.cold},{combo_attack.damage.electric},{combo_attack.damage.toxin},{combo_attack.damage.gas},{combo_attack.damage.viral},{combo_attack.damage.corrosive},{combo_attack.damage.blast},{combo_attack.damage.magnetic},{combo_attack.damage.radiation},{combo_attack.damage.trueDamage},{combo_attack.damage.voidDamage},{weapon.trigger}"));
                         }   
                     }               
                 }

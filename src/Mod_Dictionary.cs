@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 public class Mod_Dictionary
 {
@@ -22,19 +23,19 @@ public class Mod_Dictionary
                 if (!string.IsNullOrEmpty(split_line[1]))
                 {
                     effects.Add(split_line[1]);
-                    values.Add(float.Parse(split_line[2]));
+                    values.Add(float.Parse(split_line[2], CultureInfo.InvariantCulture));
                 }
                 if (!string.IsNullOrEmpty(split_line[3]))
                 {
                     effects.Add(split_line[3]);
-                    values.Add(float.Parse(split_line[4]));
+                    values.Add(float.Parse(split_line[4], CultureInfo.InvariantCulture));
                 }
                 // A mod holds up to three effect/value pairs. An empty effect cell skips its
                 // value.
                 if (!string.IsNullOrEmpty(split_line[5]))
                 {
                     effects.Add(split_line[5]);
-                    values.Add(float.Parse(split_line[6]));
+                    values.Add(float.Parse(split_line[6], CultureInfo.InvariantCulture));
                 }
 
                 // Column 8 must equal the requested type or "Any". A duplicate name throws on Add.

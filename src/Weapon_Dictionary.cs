@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class Weapon_Dictionary
@@ -56,29 +57,29 @@ public class Weapon_Dictionary
             Name = row[0];
             weapon_type = row[1];
             // "25%" becomes 0.25. status is parsed the same way.
-            crit_chance = float.Parse(row[2].TrimEnd('%')) / 100;
-            crit_power = float.Parse(row[3]);
-            attack_speed = float.Parse(row[4]);
-            multishot = float.Parse(row[5]);
-            magazine = float.Parse(row[6]);
-            reload = float.Parse(row[7]);
-            status = float.Parse(row[8].TrimEnd('%')) / 100;
+            crit_chance = float.Parse(row[2].TrimEnd('%'), CultureInfo.InvariantCulture) / 100;
+            crit_power = float.Parse(row[3], CultureInfo.InvariantCulture);
+            attack_speed = float.Parse(row[4], CultureInfo.InvariantCulture);
+            multishot = float.Parse(row[5], CultureInfo.InvariantCulture);
+            magazine = float.Parse(row[6], CultureInfo.InvariantCulture);
+            reload = float.Parse(row[7], CultureInfo.InvariantCulture);
+            status = float.Parse(row[8].TrimEnd('%'), CultureInfo.InvariantCulture) / 100;
             damage = new Dictionary<string, float>();
-            AddDamageIfNotZero("Impact", float.Parse(row[9]));
-            AddDamageIfNotZero("Puncture", float.Parse(row[10]));
-            AddDamageIfNotZero("Slash", float.Parse(row[11]));
-            AddDamageIfNotZero("Heat", float.Parse(row[12]));
-            AddDamageIfNotZero("Cold", float.Parse(row[13]));
-            AddDamageIfNotZero("Electricity", float.Parse(row[14]));
-            AddDamageIfNotZero("Toxin", float.Parse(row[15]));
-            AddDamageIfNotZero("Gas", float.Parse(row[16]));
-            AddDamageIfNotZero("Viral", float.Parse(row[17]));
-            AddDamageIfNotZero("Corrosive", float.Parse(row[18]));
-            AddDamageIfNotZero("Blast", float.Parse(row[19]));
-            AddDamageIfNotZero("Magnetic", float.Parse(row[20]));
-            AddDamageIfNotZero("Radiation", float.Parse(row[21]));
-            AddDamageIfNotZero("TrueDamage", float.Parse(row[22]));
-            AddDamageIfNotZero("VoidDamage", float.Parse(row[23]));
+            AddDamageIfNotZero("Impact", float.Parse(row[9], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Puncture", float.Parse(row[10], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Slash", float.Parse(row[11], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Heat", float.Parse(row[12], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Cold", float.Parse(row[13], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Electricity", float.Parse(row[14], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Toxin", float.Parse(row[15], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Gas", float.Parse(row[16], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Viral", float.Parse(row[17], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Corrosive", float.Parse(row[18], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Blast", float.Parse(row[19], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Magnetic", float.Parse(row[20], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("Radiation", float.Parse(row[21], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("TrueDamage", float.Parse(row[22], CultureInfo.InvariantCulture));
+            AddDamageIfNotZero("VoidDamage", float.Parse(row[23], CultureInfo.InvariantCulture));
             // Removes a trailing \r left by CRLF line endings, since rows are split only on \n.
             attack_type = row[24].TrimEnd('\r', '\n');
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -32,6 +33,11 @@ public class Fetch_Tests : Scene_Test
             context.Response.Close();
         });
         scene.grab.url = $"http://127.0.0.1:{port}/weapons";
+        // On a machine whose numbers read "0,6" the file still holds "0.6" and reads back as 0.6.
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
 
         Assert.Equal("Buttons: simulate, add_foe, renew, quit\n", Run("click fetch"));
         string[] rows = File.ReadAllLines("Assets/Resources/weapon_data.csv");
@@ -39,8 +45,11 @@ public class Fetch_Tests : Scene_Test
             rows.Skip(1).Select(row => string.Join(",", row.Split(',').Take(2))));
         Assert.StartsWith("Longbow,Rifle,35,2,1,1,1,0.6,30,30,120,50,0,0,0,0,0,0,0,100,", rows[2]);
 
+        Assert.Equal(0.6f, new Weapon_Dictionary(string.Join("\n", rows) + "\n").Weapons["Longbow"].reload);
+
         scene = new Scene();
         Assert.Contains("Best Weapon: Viper Pistol", Run("pick type Secondary", "set weapon1 Viper Pistol", "set slots 2", "click simulate"));
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
     }
 
     [Fact]

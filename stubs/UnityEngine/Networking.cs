@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -34,6 +34,8 @@ namespace UnityEngine.Networking
             }
             return new UnityWebRequestAsyncOperation();
         }
+
+        public void Dispose() { }
     }
 
     public class DownloadHandler
