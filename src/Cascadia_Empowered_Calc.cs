@@ -102,7 +102,7 @@ public class Cascadia_Empowered_Calc : MonoBehaviour
         {
             if (item.value != 0)
             {
-                size -= 1;  // Remove one from the total teenno slots
+                size -= 1;  // Remove one from the total mod slots
                 pre_set_list.Add(item.value -1);
             }
         }
@@ -299,11 +299,11 @@ public class Cascadia_Empowered_Calc : MonoBehaviour
                 the_mod_list = mods_melee;
                 break;
         }
-        foreach (TMP_Dropdown dropdonw in pre_set_mods)
+        foreach (TMP_Dropdown dropdown in pre_set_mods)
         {
-            dropdonw.ClearOptions();
-            dropdonw.options.Add(new TMP_Dropdown.OptionData("None"));
-            dropdonw.AddOptions(the_mod_list.mod_list.Keys.ToList());
+            dropdown.ClearOptions();
+            dropdown.options.Add(new TMP_Dropdown.OptionData("None"));
+            dropdown.AddOptions(the_mod_list.mod_list.Keys.ToList());
         }
     }
 
@@ -350,7 +350,7 @@ public class Cascadia_Empowered_Calc : MonoBehaviour
       
 
         // Defaults to 7 slots when the text is not a number.
-        Perfect_Sim(int.TryParse(mod_slots.text, out int teeno) ? teeno : 7);
+        Perfect_Sim(int.TryParse(mod_slots.text, out int mod_slots_value) ? mod_slots_value : 7);
 
         // Data Outputs
         loading_bar.value = 90; 
