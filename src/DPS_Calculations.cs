@@ -83,8 +83,8 @@ public class DPS_Calculations : MonoBehaviour
         float Percent_Viral = 0;
         
         // Calculating the percent of the damage in each elemental type, including procs
-        if (elemental_damage_details.TryGetValue("Heat", out var damageValue_1)){
-            Percent_Heat = damageValue_1 / modded_flat_damage;
+        if (elemental_damage_details.TryGetValue("Heat", out var heat_damage)){
+            Percent_Heat = heat_damage / modded_flat_damage;
         }
         
         // Trying each pairing of base elements and keeping the strongest one
@@ -134,10 +134,10 @@ public class DPS_Calculations : MonoBehaviour
                         || (elements_to_combine[unusedArray[0]] == base1 && elements_to_combine[unusedArray[1]] == base2)
                         || (elements_to_combine[unusedArray[1]] == base1 && elements_to_combine[unusedArray[0]] == base2)){
                             
-                            if (damage_details.TryGetValue(combo, out var damageValue_2)){
+                            if (damage_details.TryGetValue(combo, out var existing_combo_damage)){
                                 // A combo the weapon already had keeps its own damage, and the two
                                 // bases are added on top of it.
-                                elemental_damage_details[combo] = damageValue_2 + elemental_damage_details[base1] + elemental_damage_details[base2];
+                                elemental_damage_details[combo] = existing_combo_damage + elemental_damage_details[base1] + elemental_damage_details[base2];
                             }
                             else{
                                 // This status didn't exist before
@@ -175,14 +175,14 @@ public class DPS_Calculations : MonoBehaviour
         }
         
 
-        if (elemental_damage_details.TryGetValue("Corrosive", out var damageValue_3)){
-            Percent_Corrosive = damageValue_3 / modded_flat_damage;
+        if (elemental_damage_details.TryGetValue("Corrosive", out var corrosive_damage)){
+            Percent_Corrosive = corrosive_damage / modded_flat_damage;
         }
-        if (elemental_damage_details.TryGetValue("Magnetic", out var damageValue_4)){
-            Percent_Magnetic = damageValue_4 / modded_flat_damage;
+        if (elemental_damage_details.TryGetValue("Magnetic", out var magnetic_damage)){
+            Percent_Magnetic = magnetic_damage / modded_flat_damage;
         }
-        if (elemental_damage_details.TryGetValue("Viral", out var damageValue_5)){
-            Percent_Viral = damageValue_5 / modded_flat_damage;
+        if (elemental_damage_details.TryGetValue("Viral", out var viral_damage)){
+            Percent_Viral = viral_damage / modded_flat_damage;
         }
         // Foe damage-type modifiers are applied once, using the chosen element dictionary, so this
         // must run after the pairing search.
