@@ -73,12 +73,9 @@ public class Foe_Temps
             unit3.damage_taken_modifiers[key] = unit3.damage_taken_modifiers[key] / 2;
         }
 
-        int health = unit3.health;
-        int shields = unit3.shields;
-
         // Calculate health_percent and shields_percent
-        unit3.health_percent = (float)health / (health + shields);
-        unit3.shields_percent = ((float)shields / (health + shields))/0.75f;
+        unit3.health_percent = (float)unit3.health / (unit3.health + unit3.shields);
+        unit3.shields_percent = ((float)unit3.shields / (unit3.health + unit3.shields))/0.75f;
 
         return unit3;
     }
@@ -97,7 +94,7 @@ public class Foe_Temps
                     { foe[2], 1.5f },
                     {foe[3], 0.5f }
                 },
-            name: foe[0], HP: int.Parse(foe[4]), shields: int.Parse(foe[5]), armor: int.Parse(foe[6]))); ;
+            name: foe[0], HP: int.Parse(foe[4]), shields: int.Parse(foe[5]), armor: int.Parse(foe[6])));
 
         }
         return return_list;
